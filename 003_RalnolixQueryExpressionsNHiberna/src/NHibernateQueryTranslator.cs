@@ -1,0 +1,54 @@
+using Ralnolix.QueryExpressions;
+using NHibernate.Criterion;
+using NHibernate;
+using System.Collections.Generic;
+using System;
+
+namespace Ralnolix.QueryExpressions.NHibernate
+{
+  /// <summary>
+  /// Provides functionality for translating queries to a NHibernate ICriteria object
+  /// </summary>
+  public static class NHibernateQueryTranslator
+  {
+    /// <summary>
+    /// Modifies a <see cref="ICriteria"/> object to include in the query a <see cref="LiteQuery{T}"/> object
+    /// </summary>
+    /// <param name="query">Query to add to the criteria object</param>
+    /// <param name="criteria">ICriteria object to modify</param>
+    /// <returns>The modified ICriteria object with applied criterions.</returns>
+    public static ICriteria TranslateFor<T>(this LiteQuery<T> query, ICriteria criteria)
+    {
+      IList<ICriterion> criterions = new List<ICriterion>();
+      // A null Criteria list adds no restrictions, and ordering can still apply.
+      if (query.Criteria != null)
+        foreach (var criterion in query.Criteria)
+        {
+          ICriterion subCriterion;
+          switch (criterion.criteriaOperator)
+          {
+            case CriteriaOperator.EqualTo:
+              subCriterion = Restrictions.Eq(criterion.PropertyName, criterion.Value);
+              break;
+            case CriteriaOperator.LessThanOrEqualTo:
+              subCriterion = Restrictions.Le(criterion.PropertyName, criterion.Value);
+              break;
+            default:
+              // Only EqualTo and LessThanOrEqualTo are translated; any other operator stops the
+              // whole translation.
+              throw new ApplicationException("No operator defined");
+          }
+          criterions.Add(subCriterion);
+        }
+      // All criterions are built before any is added, so an unsupported operator throws while the
+      // criteria object is still unchanged. Each criterion added to an ICriteria is combined with
+      // AND.
+      foreach (var item in criterions)
+        criteria.Add(item);
+      if (query.OrderByProperty != null)
+        criteria.AddOrder(new Order(query.OrderByProperty.PropertyName, !query.OrderByProperty.Ascending));
+      // The same criteria instance is returned so calls can be chained.
+      return criteria;
+    }
+  }
+}

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Objects;
+using System.Linq;
+using System.Text;
+
+namespace Lib.Query.EntityFramework
+{
+	/// <summary>
+	/// Criteria are joined by one query-wide operator, so AND and OR cannot be mixed within a
+	/// single query.
+	/// </summary>
+	public static class EntityFrameworkQueryTranslator
+	{
+		public static ObjectQuery<T> Translate<T>(this IReadLiteQuery query, ObjectQuery<T> objectSet)
+		{
+			var sb = new StringBuilder();
+			IList<ObjectParameter> collection = new List<ObjectParameter>();
+			foreach (var item in query.Criteria)
+			{
+				// Property names are pasted into Entity SQL text rather than passed as parameters,
+				// so each one is checked to be a dotted path of identifiers first.
+				EnsurePropertyPath(item.PropertyName);
+				switch (item.criteriaOperator)
+				{
+					case CriteriaOperator.EqualTo:
+						sb.Append(String.Format(" {2} it.{0} = @{1}",
+							item.PropertyName,
+							GetParameterName(item.PropertyName, collection.Count),
+							query.QueryOperator));
+						break;
+					case CriteriaOperator.GreaterThan:
+						sb.Append(String.Format(" {2} it.{0} > @{1}",
+							item.PropertyName,
+							GetParameterName(item.PropertyName, collection.Count),
+							query.QueryOperator));
+						break;
+					case CriteriaOperator.GreaterThanOrEqualTo:
+						sb.Append(String.Format(" {2} it.{0} >= @{1}",
+							item.PropertyName,
+							GetParameterName(item.PropertyName, collection.Count),
+							query.QueryOperator));
+						break;
+					case CriteriaOperator.LessThan:
+						sb.Append(String.Format(" {2} it.{0} < @{1}",
+							item.PropertyName,
+							GetParameterName(item.PropertyName, collection.Count),
+							query.QueryOperator));
+						break;
+					case CriteriaOperator.LessThanOrEqualTo:
+						sb.Append(String.Format(" {2} it.{0} <= @{1}",
+							item.PropertyName,
+							GetParameterName(item.PropertyName, collection.Count),
+							query.QueryOperator));
+						break;
+					case CriteriaOperator.StartsWith:
+						sb.Append(String.Format(" {2} it.{0} LIKE @{1} + '%'",
+							item.PropertyName,
+							GetParameterName(item.PropertyName, collection.Count),
+							query.QueryOperator));
+						break;
+					case CriteriaOperator.NotEqualTo:
+						sb.Append(String.Format(" {2} it.{0} != @{1}",
+							item.PropertyName,
+							GetParameterName(item.PropertyName, collection.Count),
+							query.QueryOperator));
+						break;
+					default:
+						throw new ApplicationException("No operator defined");
+				}
+				// Recomputes the name with the same count used in the fragment above, so "@Age_0"
+				// matches this parameter; adding the parameter before building the fragment would
+				// shift the index by one.
+				collection.Add(new ObjectParameter(GetParameterName(item.PropertyName, collection.Count), item.Value));
+			}
+			if (sb.Length > 0)
+			{
+				// Every fragment opens with " {op} ", so skipping the operator's length plus one
+				// space drops only the first joiner; for "AND", Substring(4) turns " AND it.Age >
+				// @Age_0" into "it.Age > @Age_0".
+				string whereClause = sb.ToString().Substring(query.QueryOperator.ToString().Length + 1);
+				objectSet = objectSet.Where(whereClause, collection.ToArray());
+			}
+			if (query.OrderByClause != null)
+			{
+				EnsurePropertyPath(query.OrderByClause.PropertyName);
+				objectSet = objectSet.OrderBy(String.Format("it.{0} {1}", query.OrderByClause.PropertyName, GetOrderDirection(query.OrderByClause.Ascending)));
+			}
+			// Zero or a negative count adds no row limit.
+			if (query.TopN > 0)
+			{
+				var p = new ObjectParameter("Top", query.TopN);
+				objectSet = objectSet.Top(query.TopN.ToString(), p);		// Entity Framework has a bug - does not substitute parameters in top n statements, hence we have to send the whole amount as parameter
+			}
+
+			return objectSet;
+		}
+
+		public static string GetParameterName(string propertyName, int index)
+		{
+			// Dots become underscores and the position is appended, so "Address.City" at index 2
+			// gives "Address_City_2"; two criteria on the same property still get distinct names.
+			return propertyName.Replace(".", "_") + "_" + index;
+		}
+
+		public static string GetOrderDirection(bool ascending)
+		{
+			return ascending ? "asc" : "desc";
+		}
+
+		private static void EnsurePropertyPath(string propertyName)
+		{
+			if (String.IsNullOrEmpty(propertyName))
+				throw new ArgumentException("Property name is empty");
+			foreach (var segment in propertyName.Split('.'))
+			{
+				if (segment.Length == 0 || !(Char.IsLetter(segment[0]) || segment[0] == '_')
+					|| !segment.All(c => Char.IsLetterOrDigit(c) || c == '_'))
+					throw new ArgumentException("Invalid property name: " + propertyName);
+			}
+		}
+	}
+}
