@@ -5,9 +5,9 @@ using System.Linq;
 using System.Text;
 
 
-namespace Lib.Query
+namespace Lib.Query.EntityFramework
 {
-    public static class EntityFrameworkQueryTranslator
+    public static partial class EntityFrameworkQueryTranslator
     {
         /// <summary>
         /// Builds one Entity SQL filter from every criterion, joined with "and", and binds each
@@ -26,10 +26,10 @@ namespace Lib.Query
 
                 switch (item.criteriaOperator)
                 {
-                    case CriteriaOperator.EqualTo:
+                    case CriteriaOperator.Equal:
                         queryText.Append(string.Format("it.{0} = @{0}", item.PropertyName));
                         break;
-                    case CriteriaOperator.LessThanOrEqualTo:
+                    case CriteriaOperator.LesserThanEqual:
                         queryText.Append(string.Format("it.{0} <= @{0}", item.PropertyName));
                         break;
                     default:
@@ -43,8 +43,8 @@ namespace Lib.Query
             }
 
             //Apply ordering
-            if (query.OrderByProperty != null)
-                return objectSet.Where(queryText.ToString(), parameters.ToArray()).OrderBy(string.Format("it.{0} desc", query.OrderByProperty.PropertyName));
+            if (query.OrderByClause != null)
+                return objectSet.Where(queryText.ToString(), parameters.ToArray()).OrderBy(string.Format("it.{0} desc", query.OrderByClause.PropertyName));
             else 
                 return objectSet.Where(queryText.ToString(), parameters.ToArray());
         }

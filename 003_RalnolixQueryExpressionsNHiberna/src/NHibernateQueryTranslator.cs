@@ -1,4 +1,5 @@
 using Ralnolix.QueryExpressions;
+using Lib.Query;
 using NHibernate.Criterion;
 using NHibernate;
 using System.Collections.Generic;
@@ -27,10 +28,10 @@ namespace Ralnolix.QueryExpressions.NHibernate
           ICriterion subCriterion;
           switch (criterion.criteriaOperator)
           {
-            case CriteriaOperator.EqualTo:
+            case CriteriaOperator.Equal:
               subCriterion = Restrictions.Eq(criterion.PropertyName, criterion.Value);
               break;
-            case CriteriaOperator.LessThanOrEqualTo:
+            case CriteriaOperator.LesserThanEqual:
               subCriterion = Restrictions.Le(criterion.PropertyName, criterion.Value);
               break;
             default:
@@ -45,8 +46,8 @@ namespace Ralnolix.QueryExpressions.NHibernate
       // AND.
       foreach (var item in criterions)
         criteria.Add(item);
-      if (query.OrderByProperty != null)
-        criteria.AddOrder(new Order(query.OrderByProperty.PropertyName, !query.OrderByProperty.Ascending));
+      if (query.OrderByClause != null)
+        criteria.AddOrder(new Order(query.OrderByClause.PropertyName, !query.OrderByClause.Ascending));
       // The same criteria instance is returned so calls can be chained.
       return criteria;
     }

@@ -4,7 +4,7 @@ using NHibernate;
 using NHibernate.Criterion;
 
 namespace Lib.Query.NHibernate {
-    public static class NHibernateQueryTranslator {
+    public static partial class NHibernateQueryTranslator {
         /// <summary>
         /// Adds the query's filters and sort to the given criteria and returns that same instance,
         /// so calls can be chained.
@@ -24,7 +24,7 @@ namespace Lib.Query.NHibernate {
                         case CriteriaOperator.Equal:
                             restriction = Restrictions.Eq(item.PropertyName, item.Value);
                             break;
-                        case CriteriaOperator.LessThanOrEqual:
+                        case CriteriaOperator.LesserThanEqual:
                             restriction = Restrictions.Le(item.PropertyName, item.Value);
                             break;
                         default:
@@ -40,8 +40,8 @@ namespace Lib.Query.NHibernate {
             }
 
             // A null sort property leaves the criteria without ordering.
-            if (query.OrderByProperty != null)
-                criteria.AddOrder(new Order(query.OrderByProperty.PropertyName, !query.OrderByProperty.Ascending));
+            if (query.OrderByClause != null)
+                criteria.AddOrder(new Order(query.OrderByClause.PropertyName, !query.OrderByClause.Ascending));
 
             return criteria;
         }

@@ -10,7 +10,7 @@ namespace Lib.Query.EntityFramework
 	/// Criteria are joined by one query-wide operator, so AND and OR cannot be mixed within a
 	/// single query.
 	/// </summary>
-	public static class EntityFrameworkQueryTranslator
+	public static partial class EntityFrameworkQueryTranslator
 	{
 		public static ObjectQuery<T> Translate<T>(this IReadLiteQuery query, ObjectQuery<T> objectSet)
 		{
@@ -23,7 +23,7 @@ namespace Lib.Query.EntityFramework
 				EnsurePropertyPath(item.PropertyName);
 				switch (item.criteriaOperator)
 				{
-					case CriteriaOperator.EqualTo:
+					case CriteriaOperator.Equal:
 						sb.Append(String.Format(" {2} it.{0} = @{1}",
 							item.PropertyName,
 							GetParameterName(item.PropertyName, collection.Count),
@@ -35,31 +35,31 @@ namespace Lib.Query.EntityFramework
 							GetParameterName(item.PropertyName, collection.Count),
 							query.QueryOperator));
 						break;
-					case CriteriaOperator.GreaterThanOrEqualTo:
+					case CriteriaOperator.GreaterThanEqual:
 						sb.Append(String.Format(" {2} it.{0} >= @{1}",
 							item.PropertyName,
 							GetParameterName(item.PropertyName, collection.Count),
 							query.QueryOperator));
 						break;
-					case CriteriaOperator.LessThan:
+					case CriteriaOperator.LesserThan:
 						sb.Append(String.Format(" {2} it.{0} < @{1}",
 							item.PropertyName,
 							GetParameterName(item.PropertyName, collection.Count),
 							query.QueryOperator));
 						break;
-					case CriteriaOperator.LessThanOrEqualTo:
+					case CriteriaOperator.LesserThanEqual:
 						sb.Append(String.Format(" {2} it.{0} <= @{1}",
 							item.PropertyName,
 							GetParameterName(item.PropertyName, collection.Count),
 							query.QueryOperator));
 						break;
-					case CriteriaOperator.StartsWith:
+					case CriteriaOperator.Like:
 						sb.Append(String.Format(" {2} it.{0} LIKE @{1} + '%'",
 							item.PropertyName,
 							GetParameterName(item.PropertyName, collection.Count),
 							query.QueryOperator));
 						break;
-					case CriteriaOperator.NotEqualTo:
+					case CriteriaOperator.NotEqual:
 						sb.Append(String.Format(" {2} it.{0} != @{1}",
 							item.PropertyName,
 							GetParameterName(item.PropertyName, collection.Count),

@@ -14,7 +14,7 @@ namespace Lib.Query.NHibernate
 
     #endregion
 
-    public static class NHibernateQueryTranslator
+    public static partial class NHibernateQueryTranslator
     {
         public static ICriteria Translate<T>(this IReadLiteQuery query, ICriteria criteria)
         {
@@ -42,16 +42,16 @@ namespace Lib.Query.NHibernate
                         case CriteriaOperator.GreaterThan:
                             processedCriteria.Add(Property.ForName(crit.PropertyName).Gt(crit.Value));
                             break;
-                        case CriteriaOperator.GreaterThanOrEqual:
+                        case CriteriaOperator.GreaterThanEqual:
                             processedCriteria.Add(Property.ForName(crit.PropertyName).Ge(crit.Value));
                             break;
-                        case CriteriaOperator.LessThan:
+                        case CriteriaOperator.LesserThan:
                             processedCriteria.Add(Property.ForName(crit.PropertyName).Lt(crit.Value));
                             break;
-                        case CriteriaOperator.LessThanOrEqual:
+                        case CriteriaOperator.LesserThanEqual:
                             processedCriteria.Add(Property.ForName(crit.PropertyName).Le(crit.Value));
                             break;
-                        case CriteriaOperator.StartsWith:
+                        case CriteriaOperator.Like:
                             // Only a trailing wildcard is added, so any % or _ already in the
                             // value still acts as a wildcard.
                             processedCriteria.Add(Property.ForName(crit.PropertyName).Like(crit.Value + "%"));
