@@ -11,8 +11,8 @@ namespace Lib.Query.EntityFramework
     {
         /// <summary>
         /// Builds one Entity SQL filter from every criterion, joined with "and", and binds each
-        /// value as a parameter rather than inlining it. Descending order is applied only when a
-        /// sort property is set.
+        /// value as a parameter rather than inlining it. The sort, when a sort property is set, is
+        /// applied in its own direction.
         /// </summary>
         public static ObjectQuery<TEntity> TranslateFor<TEntity>(this LiteQuery<TEntity> query, ObjectQuery<TEntity> objectSet)
         {
@@ -27,24 +27,22 @@ namespace Lib.Query.EntityFramework
                 switch (item.criteriaOperator)
                 {
                     case CriteriaOperator.Equal:
-                        queryText.Append(string.Format("it.{0} = @{0}", item.PropertyName));
+                        queryText.Append(string.Format("it.{0} = @{1}", item.PropertyName, GetParameterName(item.PropertyName, parameters.Count)));
                         break;
                     case CriteriaOperator.LesserThanEqual:
-                        queryText.Append(string.Format("it.{0} <= @{0}", item.PropertyName));
+                        queryText.Append(string.Format("it.{0} <= @{1}", item.PropertyName, GetParameterName(item.PropertyName, parameters.Count)));
                         break;
                     default:
                         // Any operator other than the two handled aborts the whole translation.
                         throw new ApplicationException("No operator defined");
                 }
 
-                // The parameter is named after the property, so two criteria on the same property
-                // produce duplicate parameter names.
-                parameters.Add(new ObjectParameter(item.PropertyName, item.Value));                
+                parameters.Add(new ObjectParameter(GetParameterName(item.PropertyName, parameters.Count), item.Value));                
             }
 
             //Apply ordering
             if (query.OrderByClause != null)
-                return objectSet.Where(queryText.ToString(), parameters.ToArray()).OrderBy(string.Format("it.{0} desc", query.OrderByClause.PropertyName));
+                return objectSet.Where(queryText.ToString(), parameters.ToArray()).OrderBy(string.Format("it.{0} {1}", query.OrderByClause.PropertyName, GetOrderDirection(query.OrderByClause.Ascending)));
             else 
                 return objectSet.Where(queryText.ToString(), parameters.ToArray());
         }

@@ -47,7 +47,7 @@ namespace Ralnolix.QueryExpressions.NHibernate
       foreach (var item in criterions)
         criteria.Add(item);
       if (query.OrderByClause != null)
-        criteria.AddOrder(new Order(query.OrderByClause.PropertyName, !query.OrderByClause.Ascending));
+        criteria.AddOrder(new Order(query.OrderByClause.PropertyName, query.OrderByClause.Ascending));
       // The same criteria instance is returned so calls can be chained.
       return criteria;
     }

@@ -41,7 +41,7 @@ namespace Lib.Query.NHibernate {
 
             // A null sort property leaves the criteria without ordering.
             if (query.OrderByClause != null)
-                criteria.AddOrder(new Order(query.OrderByClause.PropertyName, !query.OrderByClause.Ascending));
+                criteria.AddOrder(new Order(query.OrderByClause.PropertyName, query.OrderByClause.Ascending));
 
             return criteria;
         }

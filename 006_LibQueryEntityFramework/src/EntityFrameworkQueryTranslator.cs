@@ -81,10 +81,13 @@ namespace Lib.Query.EntityFramework
 				string whereClause = sb.ToString().Substring(query.QueryOperator.ToString().Length + 1);
 				objectSet = objectSet.Where(whereClause, collection.ToArray());
 			}
+			// Skip needs sort keys: the query's own sort, else the entity key.
+			string sortKeys = "it.Id";
 			if (query.OrderByClause != null)
 			{
 				EnsurePropertyPath(query.OrderByClause.PropertyName);
-				objectSet = objectSet.OrderBy(String.Format("it.{0} {1}", query.OrderByClause.PropertyName, GetOrderDirection(query.OrderByClause.Ascending)));
+				sortKeys = String.Format("it.{0} {1}", query.OrderByClause.PropertyName, GetOrderDirection(query.OrderByClause.Ascending));
+				objectSet = objectSet.OrderBy(sortKeys);
 			}
 			// Zero or a negative count adds no row limit.
 			if (query.TopN > 0)
@@ -92,6 +95,9 @@ namespace Lib.Query.EntityFramework
 				var p = new ObjectParameter("Top", query.TopN);
 				objectSet = objectSet.Top(query.TopN.ToString(), p);		// Entity Framework has a bug - does not substitute parameters in top n statements, hence we have to send the whole amount as parameter
 			}
+			// A page of PageSize rows, starting at row PageIndex * PageSize.
+			if (query.PageSize > 0 && query.PageNumber > 0)
+				objectSet = objectSet.Skip(sortKeys, (query.PageIndex * query.PageSize).ToString()).Top(query.PageSize.ToString());
 
 			return objectSet;
 		}

@@ -94,6 +94,10 @@ namespace Lib.Query.NHibernate
 			// Zero or a negative value leaves the row count unlimited.
 			if (query.TopN > 0)
                 criteria.SetMaxResults(query.TopN);
+
+			// A page of PageSize rows, starting at row PageIndex * PageSize.
+			if (query.PageSize > 0 && query.PageNumber > 0)
+                criteria.SetFirstResult(query.PageIndex * query.PageSize).SetMaxResults(query.PageSize);
        
             return criteria;
         }

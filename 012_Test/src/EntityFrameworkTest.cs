@@ -5,6 +5,7 @@ namespace Test
     using System.Runtime.InteropServices;
     using DataAccess.EntityFramework;
     using Lib.Query;
+    using Lib.Query.EntityFramework;
     using Microsoft.VisualStudio.TestTools.UnitTesting;
     using Model;
 
@@ -106,6 +107,33 @@ namespace Test
             query.Add(x => x.PlateNo, CriteriaOperator.Equal, "PlateNo3");
 
             Assert.AreEqual(3, repository.FindBy<MotorPolicy>(query).Single().Id);
+        }
+
+        [TestMethod]
+        public void FindBy_Returns_The_Requested_Page()
+        {
+            var query = new LiteQuery<Policy>();
+            query.PageSize = 2;
+            query.PageNumber = 2;
+
+            CollectionAssert.AreEqual(new[] { 3 }, repository.FindBy<Policy>(query).Select(p => p.Id).ToArray());
+
+            query.OrderBy(x => x.Number, false);
+            CollectionAssert.AreEqual(new[] { 1 }, repository.FindBy<Policy>(query).Select(p => p.Id).ToArray());
+        }
+
+        [TestMethod]
+        public void TranslateFor_Names_Each_Parameter_And_Sorts_In_The_Query_Direction()
+        {
+            var query = new LiteQuery<Policy>();
+            query.Add(x => x.Number, CriteriaOperator.LesserThanEqual, 3L);
+            query.Add(x => x.Number, CriteriaOperator.LesserThanEqual, 2L);
+            query.Add(x => x.Person.Name, CriteriaOperator.LesserThanEqual, "Name3");
+            query.OrderBy(x => x.Number, true);
+
+            var result = query.TranslateFor(new InsuranceSampleEntities().Policies).ToList();
+
+            CollectionAssert.AreEqual(new[] { 1, 2 }, result.Select(p => p.Id).ToArray());
         }
 
         private void AssertIds(CriteriaOperator criteriaOperator, long number, params int[] expectedIds)
