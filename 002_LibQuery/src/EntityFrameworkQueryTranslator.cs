@@ -24,20 +24,21 @@ namespace Lib.Query.EntityFramework
                 if (queryText.Length > 0)
                     queryText.Append(" and ");
 
+                string parameterName = GetParameterName(item.PropertyName, parameters.Count);
                 switch (item.criteriaOperator)
                 {
                     case CriteriaOperator.Equal:
-                        queryText.Append(string.Format("it.{0} = @{1}", item.PropertyName, GetParameterName(item.PropertyName, parameters.Count)));
+                        queryText.Append(string.Format("it.{0} = @{1}", item.PropertyName, parameterName));
                         break;
                     case CriteriaOperator.LesserThanEqual:
-                        queryText.Append(string.Format("it.{0} <= @{1}", item.PropertyName, GetParameterName(item.PropertyName, parameters.Count)));
+                        queryText.Append(string.Format("it.{0} <= @{1}", item.PropertyName, parameterName));
                         break;
                     default:
                         // Any operator other than the two handled aborts the whole translation.
                         throw new ApplicationException("No operator defined");
                 }
 
-                parameters.Add(new ObjectParameter(GetParameterName(item.PropertyName, parameters.Count), item.Value));                
+                parameters.Add(new ObjectParameter(parameterName, item.Value));                
             }
 
             //Apply ordering
