@@ -31,21 +31,37 @@ namespace Ralnolix.QueryExpressions.NHibernate
             case CriteriaOperator.Equal:
               subCriterion = Restrictions.Eq(criterion.PropertyName, criterion.Value);
               break;
+            case CriteriaOperator.NotEqual:
+              subCriterion = Restrictions.Not(Restrictions.Eq(criterion.PropertyName, criterion.Value));
+              break;
+            case CriteriaOperator.GreaterThan:
+              subCriterion = Restrictions.Gt(criterion.PropertyName, criterion.Value);
+              break;
+            case CriteriaOperator.GreaterThanEqual:
+              subCriterion = Restrictions.Ge(criterion.PropertyName, criterion.Value);
+              break;
+            case CriteriaOperator.LesserThan:
+              subCriterion = Restrictions.Lt(criterion.PropertyName, criterion.Value);
+              break;
             case CriteriaOperator.LesserThanEqual:
               subCriterion = Restrictions.Le(criterion.PropertyName, criterion.Value);
               break;
+            case CriteriaOperator.Like:
+              subCriterion = Restrictions.Like(criterion.PropertyName, criterion.Value + "%");
+              break;
             default:
-              // Only EqualTo and LessThanOrEqualTo are translated; any other operator stops the
-              // whole translation.
+              // An undeclared operator stops the whole translation.
               throw new ApplicationException("No operator defined");
           }
           criterions.Add(subCriterion);
         }
       // All criterions are built before any is added, so an unsupported operator throws while the
-      // criteria object is still unchanged. Each criterion added to an ICriteria is combined with
-      // AND.
+      // criteria object is still unchanged. They are joined with the query's operator.
+      Junction junction = query.QueryOperator == QueryOperator.And ? (Junction)Restrictions.Conjunction() : Restrictions.Disjunction();
       foreach (var item in criterions)
-        criteria.Add(item);
+        junction.Add(item);
+      if (criterions.Count > 0)
+        criteria.Add(junction);
       if (query.OrderByClause != null)
         criteria.AddOrder(new Order(query.OrderByClause.PropertyName, query.OrderByClause.Ascending));
       // The same criteria instance is returned so calls can be chained.

@@ -24,20 +24,39 @@ namespace Lib.Query.NHibernate {
                         case CriteriaOperator.Equal:
                             restriction = Restrictions.Eq(item.PropertyName, item.Value);
                             break;
+                        case CriteriaOperator.NotEqual:
+                            restriction = Restrictions.Not(Restrictions.Eq(item.PropertyName, item.Value));
+                            break;
+                        case CriteriaOperator.GreaterThan:
+                            restriction = Restrictions.Gt(item.PropertyName, item.Value);
+                            break;
+                        case CriteriaOperator.GreaterThanEqual:
+                            restriction = Restrictions.Ge(item.PropertyName, item.Value);
+                            break;
+                        case CriteriaOperator.LesserThan:
+                            restriction = Restrictions.Lt(item.PropertyName, item.Value);
+                            break;
                         case CriteriaOperator.LesserThanEqual:
                             restriction = Restrictions.Le(item.PropertyName, item.Value);
                             break;
+                        case CriteriaOperator.Like:
+                            restriction = Restrictions.Like(item.PropertyName, item.Value + "%");
+                            break;
                         default:
-                            // Throws for any other operator, and restrictions from earlier items
-                            // stay added to the criteria.
+                            // Throws for an undeclared operator, before any restriction is added.
                             throw new System.ApplicationException("No operator defined");
                     }
 
                     orderList.Add(restriction);
-                    // Restrictions added this way are combined with AND.
-                    criteria.Add(restriction);
                 }
             }
+
+            // The restrictions are joined with the query's operator.
+            Junction junction = query.QueryOperator == QueryOperator.And ? (Junction)Restrictions.Conjunction() : Restrictions.Disjunction();
+            foreach (var restriction in orderList)
+                junction.Add(restriction);
+            if (orderList.Count > 0)
+                criteria.Add(junction);
 
             // A null sort property leaves the criteria without ordering.
             if (query.OrderByClause != null)

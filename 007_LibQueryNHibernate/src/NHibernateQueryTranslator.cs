@@ -66,9 +66,9 @@ namespace Lib.Query.NHibernate
                     }
                 }
 
-                // Any operator other than And is treated as Or. An empty list still adds an empty
-                // conjunction or disjunction.
-                if (query.QueryOperator == QueryOperator.And)
+                // Any operator other than And is treated as Or. An empty list adds an empty
+                // conjunction, which every row matches.
+                if (query.QueryOperator == QueryOperator.And || processedCriteria.Count == 0)
                 {
                     Conjunction conjunction = Restrictions.Conjunction();
                     foreach (ICriterion criterion in processedCriteria)

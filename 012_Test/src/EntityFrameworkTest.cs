@@ -136,6 +136,19 @@ namespace Test
             CollectionAssert.AreEqual(new[] { 1, 2 }, result.Select(p => p.Id).ToArray());
         }
 
+        [TestMethod]
+        public void TranslateFor_Without_Criteria_Returns_All_And_Joins_With_The_Query_Operator()
+        {
+            var query = new LiteQuery<Policy>();
+            query.OrderBy(x => x.Id, true);
+            CollectionAssert.AreEqual(new[] { 1, 2, 3 }, query.TranslateFor(new InsuranceSampleEntities().Policies).Select(p => p.Id).ToArray());
+
+            query.Operator(QueryOperator.Or);
+            query.Add(x => x.Number, CriteriaOperator.LesserThan, 2L);
+            query.Add(x => x.Number, CriteriaOperator.GreaterThan, 2L);
+            CollectionAssert.AreEqual(new[] { 1, 3 }, query.TranslateFor(new InsuranceSampleEntities().Policies).Select(p => p.Id).ToArray());
+        }
+
         private void AssertIds(CriteriaOperator criteriaOperator, long number, params int[] expectedIds)
         {
             var query = new LiteQuery<Policy>();

@@ -22,11 +22,21 @@ namespace Test
             query.Add(x => x.Number, CriteriaOperator.LesserThanEqual, 2L);
             query.OrderBy(x => x.Number, true);
 
-            var criteria = Lib.Query.NHibernate.NHibernateQueryTranslator.TranslateFor(query, NHSessionFactory.Context.CreateCriteria(typeof(Policy)));
-            CollectionAssert.AreEqual(new[] { 1, 2 }, criteria.List<Policy>().Select(p => p.Id).ToArray(), "Lib.Query.NHibernate");
+            AssertTranslateFor(query, 1, 2);
+        }
 
-            criteria = Ralnolix.QueryExpressions.NHibernate.NHibernateQueryTranslator.TranslateFor(query, NHSessionFactory.Context.CreateCriteria(typeof(Policy)));
-            CollectionAssert.AreEqual(new[] { 1, 2 }, criteria.List<Policy>().Select(p => p.Id).ToArray(), "Ralnolix.QueryExpressions.NHibernate");
+        [TestMethod]
+        public void Or_Joins_Criteria_And_Without_Criteria_Selects_All()
+        {
+            var query = new LiteQuery<Policy>();
+            query.Operator(QueryOperator.Or);
+            query.OrderBy(x => x.Number, true);
+            CollectionAssert.AreEqual(new[] { 1, 2, 3 }, new PolicyRepository().FindBy<Policy>(query).Select(p => p.Id).ToArray());
+            AssertTranslateFor(query, 1, 2, 3);
+
+            query.Add(x => x.Number, CriteriaOperator.LesserThan, 2L);
+            query.Add(x => x.Number, CriteriaOperator.GreaterThan, 2L);
+            AssertTranslateFor(query, 1, 3);
         }
 
         [TestMethod]
@@ -38,6 +48,15 @@ namespace Test
             query.PageNumber = 2;
 
             CollectionAssert.AreEqual(new[] { 2 }, new PolicyRepository().FindBy<Policy>(query).Select(p => p.Id).ToArray());
+        }
+
+        private static void AssertTranslateFor(LiteQuery<Policy> query, params int[] expectedIds)
+        {
+            var criteria = Lib.Query.NHibernate.NHibernateQueryTranslator.TranslateFor(query, NHSessionFactory.Context.CreateCriteria(typeof(Policy)));
+            CollectionAssert.AreEqual(expectedIds, criteria.List<Policy>().Select(p => p.Id).ToArray(), "Lib.Query.NHibernate");
+
+            criteria = Ralnolix.QueryExpressions.NHibernate.NHibernateQueryTranslator.TranslateFor(query, NHSessionFactory.Context.CreateCriteria(typeof(Policy)));
+            CollectionAssert.AreEqual(expectedIds, criteria.List<Policy>().Select(p => p.Id).ToArray(), "Ralnolix.QueryExpressions.NHibernate");
         }
     }
 }
