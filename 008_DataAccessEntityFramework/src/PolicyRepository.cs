@@ -16,13 +16,14 @@ namespace DataAccess.EntityFramework
         /// </summary>
         public IList<T> FindBy<T>(IReadLiteQuery query) where T : Policy
         {
-            var context = new InsuranceSampleEntities();
+            using (var context = new InsuranceSampleEntities())
+            {
+                // Disables proxies so returned policies are plain instances of T, not generated
+                // subclasses.
+                context.ContextOptions.ProxyCreationEnabled = false;
 
-            // Disables proxies so returned policies are plain instances of T, not generated
-            // subclasses.
-            context.ContextOptions.ProxyCreationEnabled = false;
-
-            return EntityFrameworkQueryTranslator.Translate(query, context.Policies.OfType<T>()).ToList();
+                return EntityFrameworkQueryTranslator.Translate(query, context.Policies.OfType<T>()).ToList();
+            }
         }
     }
 }

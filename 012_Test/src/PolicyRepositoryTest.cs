@@ -325,6 +325,7 @@ namespace Test
             // its endpoint from the application configuration.
             PolicyServiceClient service = new PolicyServiceClient();
             IList<Policy> result = service.FindBy(query);
+            service.Close();
 
             Assert.IsNotNull(result);
             Assert.AreEqual(1, result.Count);
@@ -342,6 +343,7 @@ namespace Test
             // MotorPolicyQuery sent in its place (next test) relies on the known-type declarations
             // on the service contract.
             IList<Policy> result = service.FindByPredefined(query);
+            service.Close();
 
             Assert.IsNotNull(result);
             Assert.AreEqual(1, result.Count);
@@ -356,6 +358,7 @@ namespace Test
 
             PolicyServiceClient service = new PolicyServiceClient();
             IList<Policy> result = service.FindByPredefined(query);
+            service.Close();
 
             Assert.IsNotNull(result);
             Assert.AreEqual(1, result.Count);
@@ -370,6 +373,7 @@ namespace Test
 
             PolicyServiceClient service = new PolicyServiceClient();
             IList<Policy> result = service.FindByPredefined(query);
+            service.Close();
 
             Assert.IsNotNull(result);
             Assert.AreEqual(3, result.Count);
@@ -393,6 +397,7 @@ namespace Test
             query.OrderBy(x => x.Person.Name, false);
 
             result = service.FindBy(query);
+            service.Close();
 
             Assert.IsNotNull(result);
             Assert.AreEqual(3, result.Count);
