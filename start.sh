@@ -3,5 +3,5 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 bash db/setup.sh
-dotnet build 001_WcfTest
-exec mono 001_WcfTest/bin/Debug/net48/WcfTest.exe
+dotnet build WcfTest
+exec mono WcfTest/bin/Debug/net48/WcfTest.exe

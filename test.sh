@@ -11,4 +11,4 @@ for i in $(seq 300); do
     kill -0 $service 2>/dev/null && [ $i -lt 300 ] || { cat "$log"; exit 1; }
     sleep 1
 done
-dotnet test 012_Test
+dotnet test Test
