@@ -20,9 +20,7 @@ namespace DataAccess.NHibernate
 
         public static ISessionFactory BuildSessionFactory()
         {
-            Configuration configuration = null;
-
-            configuration = new Configuration();
+            Configuration configuration = new Configuration();
             // Sets up log4net from the application configuration before NHibernate is configured,
             // so NHibernate's own logging is captured.
             XmlConfigurator.Configure();

@@ -15,17 +15,17 @@ namespace DataAccess.NHibernate
         /// <summary>
         /// SaveOrUpdate inserts transient entities and updates ones the session already tracks.
         /// </summary>
-        public void RegisterAmended(object entity, IUnitOfWorkRepository unitofWorkRepository)
+        public void RegisterAmended(object entity, IUnitOfWorkRepository unitOfWorkRepository)
         {
             NHContext.SaveOrUpdate(entity);
         }
 
-        public void RegisterNew(object entity, IUnitOfWorkRepository unitofWorkRepository)
+        public void RegisterNew(object entity, IUnitOfWorkRepository unitOfWorkRepository)
         {
             NHContext.Save(entity);
         }
 
-        public void RegisterRemoved(object entity, IUnitOfWorkRepository unitofWorkRepository)
+        public void RegisterRemoved(object entity, IUnitOfWorkRepository unitOfWorkRepository)
         {
             NHContext.Delete(entity);
         }

@@ -15,7 +15,7 @@ namespace Lib.Query.EntityFramework
 		public static ObjectQuery<T> Translate<T>(this IReadLiteQuery query, ObjectQuery<T> objectSet)
 		{
 			var sb = new StringBuilder();
-			IList<ObjectParameter> collection = new List<ObjectParameter>();
+			IList<ObjectParameter> parameters = new List<ObjectParameter>();
 			foreach (var item in query.Criteria)
 			{
 				// Property names are pasted into Entity SQL text rather than passed as parameters,
@@ -26,43 +26,43 @@ namespace Lib.Query.EntityFramework
 					case CriteriaOperator.Equal:
 						sb.Append(String.Format(" {2} it.{0} = @{1}",
 							item.PropertyName,
-							GetParameterName(item.PropertyName, collection.Count),
+							GetParameterName(item.PropertyName, parameters.Count),
 							query.QueryOperator));
 						break;
 					case CriteriaOperator.GreaterThan:
 						sb.Append(String.Format(" {2} it.{0} > @{1}",
 							item.PropertyName,
-							GetParameterName(item.PropertyName, collection.Count),
+							GetParameterName(item.PropertyName, parameters.Count),
 							query.QueryOperator));
 						break;
 					case CriteriaOperator.GreaterThanEqual:
 						sb.Append(String.Format(" {2} it.{0} >= @{1}",
 							item.PropertyName,
-							GetParameterName(item.PropertyName, collection.Count),
+							GetParameterName(item.PropertyName, parameters.Count),
 							query.QueryOperator));
 						break;
 					case CriteriaOperator.LesserThan:
 						sb.Append(String.Format(" {2} it.{0} < @{1}",
 							item.PropertyName,
-							GetParameterName(item.PropertyName, collection.Count),
+							GetParameterName(item.PropertyName, parameters.Count),
 							query.QueryOperator));
 						break;
 					case CriteriaOperator.LesserThanEqual:
 						sb.Append(String.Format(" {2} it.{0} <= @{1}",
 							item.PropertyName,
-							GetParameterName(item.PropertyName, collection.Count),
+							GetParameterName(item.PropertyName, parameters.Count),
 							query.QueryOperator));
 						break;
 					case CriteriaOperator.Like:
 						sb.Append(String.Format(" {2} it.{0} LIKE @{1} + '%'",
 							item.PropertyName,
-							GetParameterName(item.PropertyName, collection.Count),
+							GetParameterName(item.PropertyName, parameters.Count),
 							query.QueryOperator));
 						break;
 					case CriteriaOperator.NotEqual:
 						sb.Append(String.Format(" {2} it.{0} != @{1}",
 							item.PropertyName,
-							GetParameterName(item.PropertyName, collection.Count),
+							GetParameterName(item.PropertyName, parameters.Count),
 							query.QueryOperator));
 						break;
 					default:
@@ -71,7 +71,7 @@ namespace Lib.Query.EntityFramework
 				// Recomputes the name with the same count used in the fragment above, so "@Age_0"
 				// matches this parameter; adding the parameter before building the fragment would
 				// shift the index by one.
-				collection.Add(new ObjectParameter(GetParameterName(item.PropertyName, collection.Count), item.Value));
+				parameters.Add(new ObjectParameter(GetParameterName(item.PropertyName, parameters.Count), item.Value));
 			}
 			if (sb.Length > 0)
 			{
@@ -79,7 +79,7 @@ namespace Lib.Query.EntityFramework
 				// space drops only the first joiner; for "AND", Substring(4) turns " AND it.Age >
 				// @Age_0" into "it.Age > @Age_0".
 				string whereClause = sb.ToString().Substring(query.QueryOperator.ToString().Length + 1);
-				objectSet = objectSet.Where(whereClause, collection.ToArray());
+				objectSet = objectSet.Where(whereClause, parameters.ToArray());
 			}
 			// Skip needs sort keys: the query's own sort, else the entity key.
 			string sortKeys = "it.Id";
@@ -92,8 +92,7 @@ namespace Lib.Query.EntityFramework
 			// Zero or a negative count adds no row limit.
 			if (query.TopN > 0)
 			{
-				var p = new ObjectParameter("Top", query.TopN);
-				objectSet = objectSet.Top(query.TopN.ToString(), p);		// Entity Framework has a bug - does not substitute parameters in top n statements, hence we have to send the whole amount as parameter
+				objectSet = objectSet.Top(query.TopN.ToString(), new ObjectParameter("Top", query.TopN));		// Entity Framework has a bug - does not substitute parameters in top n statements, hence we have to send the whole amount as parameter
 			}
 			// A page of PageSize rows, starting at row PageIndex * PageSize.
 			if (query.PageSize > 0 && query.PageNumber > 0)

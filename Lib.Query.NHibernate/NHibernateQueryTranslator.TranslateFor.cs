@@ -11,7 +11,7 @@ namespace Lib.Query.NHibernate {
         /// </summary>
         public static ICriteria TranslateFor<T>(this LiteQuery<T> query, ICriteria criteria)
         {
-            var orderList = new System.Collections.Generic.List<ICriterion>();
+            var restrictions = new System.Collections.Generic.List<ICriterion>();
 
             // A null filter list adds no restrictions.
             if (query.Criteria != null)
@@ -47,15 +47,15 @@ namespace Lib.Query.NHibernate {
                             throw new System.ApplicationException("No operator defined");
                     }
 
-                    orderList.Add(restriction);
+                    restrictions.Add(restriction);
                 }
             }
 
             // The restrictions are joined with the query's operator.
             Junction junction = query.QueryOperator == QueryOperator.And ? (Junction)Restrictions.Conjunction() : Restrictions.Disjunction();
-            foreach (var restriction in orderList)
+            foreach (var restriction in restrictions)
                 junction.Add(restriction);
-            if (orderList.Count > 0)
+            if (restrictions.Count > 0)
                 criteria.Add(junction);
 
             // A null sort property leaves the criteria without ordering.

@@ -198,8 +198,8 @@ namespace Lib.Query
             var memberExpression = expression.Body as MemberExpression;
             if (memberExpression == null)
             {
-                var unitaryExpression = expression.Body as UnaryExpression;
-                memberExpression = unitaryExpression.Operand as MemberExpression;
+                var unaryExpression = expression.Body as UnaryExpression;
+                memberExpression = unaryExpression.Operand as MemberExpression;
             }
             // The text after the first dot is kept, so x => x.Address.City gives "Address.City", a
             // nested path.
