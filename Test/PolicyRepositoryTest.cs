@@ -190,7 +190,7 @@ namespace Test
         }
 
         [TestMethod]
-        public void Select_Order_Ascending_And_Descending_All_Polcies_By_Policy_Number()
+        public void Select_Order_Ascending_And_Descending_All_Policies_By_Policy_Number()
         {
             LiteQuery<Policy> query = new LiteQuery<Policy>();
             query.OrderBy(x => x.Number, true);
@@ -214,7 +214,7 @@ namespace Test
         }
 
         [TestMethod]
-        public void Select_Order_Ascending_And_Descending_All_Polcies_By_PersonName()
+        public void Select_Order_Ascending_And_Descending_All_Policies_By_PersonName()
         {
             LiteQuery<Policy> query = new LiteQuery<Policy>();
             query.OrderBy(x => x.Person.Name, true);
@@ -289,8 +289,8 @@ namespace Test
             // Under Or, "Name3" matches policy 2 and Number 1 matches policy 1. The OrderBy on Id
             // fixes the result order so the asserts can expect 1 then 2.
             query.Number = 1;
-            ((LiteQuery<Policy>)query).OrderBy(x => x.Id, true);
-            ((LiteQuery<Policy>)query).Operator(QueryOperator.Or);
+            query.OrderBy(x => x.Id, true);
+            query.Operator(QueryOperator.Or);
 
             IList<Policy> result = repository.FindBy<Policy>(query);
 
@@ -369,7 +369,7 @@ namespace Test
         public void Select_WCF_PredefinedQuery_OrderBy()
         {
             PolicyQuery query = new PolicyQuery();
-            ((LiteQuery<Policy>)query).OrderBy(x => x.Number, true);
+            query.OrderBy(x => x.Number, true);
 
             PolicyServiceClient service = new PolicyServiceClient();
             IList<Policy> result = service.FindByPredefined(query);
@@ -381,7 +381,7 @@ namespace Test
         }
 
         [TestMethod]
-        public void Select_WCF_Order_Ascending_And_Descending_All_Polcies_By_PersonName()
+        public void Select_WCF_Order_Ascending_And_Descending_All_Policies_By_PersonName()
         {
             LiteQuery<Policy> query = new LiteQuery<Policy>();
             query.OrderBy(x => x.Person.Name, true);
